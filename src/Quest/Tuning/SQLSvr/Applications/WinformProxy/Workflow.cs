@@ -1,0 +1,10 @@
+namespace Quest.Tuning.SQLSvr.Applications.WinformProxy
+{
+  public enum Workflow
+  {
+    /// <summary>
+    /// Workflows passed to ProcessWorkflow.
+    /// </summary>
+    Rewrite
+  }
+}
