@@ -91,7 +91,7 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
 
             switch (command)
             {
-                case TMainUIActions.Global_ClosingRequest:
+                case TMainUIActions.Main_CloseAllTab:
 
                     // Every module is asked at once whether it may terminate. A null reply is
                     // skipped, so a module that does not answer never blocks the exit.
