@@ -122,10 +122,9 @@ namespace Torritix.Tuning.SQLSvr.Applications.Shell
         /// </summary>
         public void ShowFirstTab()
         {
-            TabItem first = FTabItems.Where(aTabItem => aTabItem.Visible).OrderBy(aTabItem => aTabItem.Order).FirstOrDefault();
-            if (first != null)
+            if (FTabControl.TabPages.Count > 0)
             {
-                SelectTab(first);
+                SelectTab((TabItem)FTabControl.TabPages[0].Tag);
             }
         }
 
