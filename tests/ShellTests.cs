@@ -1,8 +1,14 @@
+using System.Collections;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Torritix.Tuning.Common;
 using Torritix.Tuning.Common.Applications.Tab;
 using Torritix.Tuning.Common.Business.Integration;
 using Torritix.Tuning.SQLSvr.Applications.Common.Interfaces;
+using Torritix.Tuning.SQLSvr.Applications.Shell;
 using Torritix.Tuning.SQLSvr.Business.Common;
 using Torritix.Tuning.SQLSvr.Business.Common.Integration;
 using Torritix.Tuning.SQLSvr.Common;
@@ -98,6 +104,29 @@ namespace WinformProxy.Tests
             {
                 Assert.False(module.CanClosing());
                 Assert.Contains("Scan SQL", FProgram.Messages.Last());
+            }
+        }
+
+        [Fact]
+        public void ShutdownStopsFollowingTheTabService()
+        {
+            CompositionContainer container = new CompositionContainer(new AssemblyCatalog(typeof(ShellForm).Assembly));
+            container.ComposeExportedValue(container);
+            IModuleController module = Program.Start(container).Single();
+            ShellForm shell = container.GetExportedValue<ShellForm>();
+            shell.AddTabItem("Repo", (aIsFirstTime, aTag) => { }, () => { }, 100, LabModules.Repo, true, "");
+            shell.AddTabItem("Cmd", (aIsFirstTime, aTag) => { }, () => { }, 101, LabModules.Cmd, true, "");
+            shell.PerformSelectTabModule(LabModules.Repo);
+            try
+            {
+                module.Shutdown();
+                shell.PerformSelectTabModule(LabModules.Cmd);
+            }
+            finally
+            {
+                // Shutdown takes the process-wide engine controller out of the registry that the other tests use.
+                IDictionary controllers = (IDictionary)typeof(TWinBaseController).GetField("FControllers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                controllers[TMessageLocation._winformProxy] = FProgram.Engine;
             }
         }
     }

@@ -49,8 +49,7 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
             this.FContainer = aContainer;
 
             this.FTabService = aTabService;
-            // The handler is subscribed here and never removed in Shutdown, so the tab service
-            // keeps this controller reachable.
+            // The handler is removed in Shutdown, so the tab service does not keep this controller.
             this.FTabService.Value.PropertyChanged += TableService_PropertyChanged;
 
             // GetExport only hands back a Lazy. The main controller is built on the first .Value,
@@ -97,9 +96,9 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
         public void Shutdown()
         {
             FWinProxyMainController.Value.Shutdown();
-            // The export is released before the field is nulled. After this, any tab callback or
-            // PropertyChanged event throws NullReferenceException because the handler is still
-            // subscribed.
+            FTabService.Value.PropertyChanged -= TableService_PropertyChanged;
+            // The export is released before the field is nulled. After this, the tab callbacks
+            // that Initialize added throw NullReferenceException.
             FContainer.ReleaseExport<WinProxyMainController>(FWinProxyMainController);
             FWinProxyMainController = null;
         }
