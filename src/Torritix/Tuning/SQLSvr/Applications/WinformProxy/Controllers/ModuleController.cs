@@ -50,7 +50,7 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
 
             this.FTabService = aTabService;
             // The handler is removed in Shutdown, so the tab service does not keep this controller.
-            this.FTabService.Value.PropertyChanged += TableService_PropertyChanged;
+            this.FTabService.Value.PropertyChanged += TabService_PropertyChanged;
 
             // GetExport only hands back a Lazy. The main controller is built on the first .Value,
             // which comes in Initialize, not while the shell is being composed.
@@ -96,7 +96,7 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
         public void Shutdown()
         {
             FWinProxyMainController.Value.Shutdown();
-            FTabService.Value.PropertyChanged -= TableService_PropertyChanged;
+            FTabService.Value.PropertyChanged -= TabService_PropertyChanged;
             // The export is released before the field is nulled. After this, the tab callbacks
             // that Initialize added throw NullReferenceException.
             FContainer.ReleaseExport<WinProxyMainController>(FWinProxyMainController);
@@ -119,7 +119,7 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
             FWinProxyMainController.Value.UnSeletedModule();
         }
 
-        void TableService_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        void TabService_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // The module is unselected only when a previous tab exists, so the first tab selection
             // does not unselect anything.
