@@ -204,9 +204,9 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
         {
             // The cast throws InvalidCastException for a command that is not a
             // WorkflowControllerCommandType, even though only aCommand itself is passed on.
-            WorkflowControllerCommandType bCommand = (WorkflowControllerCommandType)aCommand;
+            WorkflowControllerCommandType cWfsCommand = (WorkflowControllerCommandType)aCommand;
 
-            // Below method will status is executed in UI
+            // The request is run in the UI.
             return ExecuteInUI(aCommand, aMessage);
         }
 
@@ -323,9 +323,9 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
 
             if (aCommand is WorkflowControllerCommandType)
             {
-                WorkflowControllerCommandType a04Command = (WorkflowControllerCommandType)aCommand;
+                WorkflowControllerCommandType cWfsCommand = (WorkflowControllerCommandType)aCommand;
 
-                switch (a04Command)
+                switch (cWfsCommand)
                 {
                     case WorkflowControllerCommandType._commFindSQL:
                     case WorkflowControllerCommandType._commSQLRewrite:
@@ -333,11 +333,11 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
 
                         // Usage statistics are recorded before the command is forwarded, so they
                         // are recorded even if the target module then throws.
-                        ProcessUsageStatisticsCollection(a04Command, aMessage);
+                        ProcessUsageStatisticsCollection(cWfsCommand, aMessage);
 
                         // Commands from the optimize-SQL side are sent only to the
                         // create-what-if-index module.
-                        ExecuteInControllerImmediately(TMessageLocation._createWhatIfIndex, a04Command, aMessage);
+                        ExecuteInControllerImmediately(TMessageLocation._createWhatIfIndex, cWfsCommand, aMessage);
 
                         break;
 
@@ -352,18 +352,18 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
                     case WorkflowControllerCommandType._GenericCmdEnableScanner:
                     case WorkflowControllerCommandType._GenericCmdEnableSQLTuning:
                     case WorkflowControllerCommandType._GenericCmdEnableCreateIndexes:
-                        ProcessUsageStatisticsCollection(a04Command, aMessage);
+                        ProcessUsageStatisticsCollection(cWfsCommand, aMessage);
 
                         // Scanner commands and the commands that enable a tab are all sent to the
                         // scanner module.
-                        ExecuteInControllerImmediately(TMessageLocation._scanner, a04Command, aMessage);
+                        ExecuteInControllerImmediately(TMessageLocation._scanner, cWfsCommand, aMessage);
 
                         break;
 
                     case WorkflowControllerCommandType._GenericCmdBroadcastClearResource:
                         // Clearing resources is broadcast to every module, and no usage statistics
                         // are recorded for it.
-                        ExecuteInBroadcastImmediately(a04Command, aMessage);
+                        ExecuteInBroadcastImmediately(cWfsCommand, aMessage);
 
                         break;
 
