@@ -166,9 +166,9 @@ namespace Torritix.Tuning.SQLSvr.Applications.WinformProxy.Controllers
                     case TMainControllerActions.Main_ShowMessage:
                         // Fresh exports are fetched for each message and never released back to
                         // the container.
-                        var FMainView = FContainer.GetExport<IShowMessageService>();
+                        var showMessageService = FContainer.GetExport<IShowMessageService>();
                         var shellService = FContainer.GetExport<IShellService>();
-                        FMainView.Value.ShowError(shellService.Value.ShellView,(string)aObject );
+                        showMessageService.Value.ShowError(shellService.Value.ShellView,(string)aObject );
                         break;
 
 
